@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using PMod.Debug;
 using PMod.Save;
-using PMod.Split;
 
 namespace PMod
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using PMod.Debug;
-using PMod.Loop;
 
 namespace PMod
 {

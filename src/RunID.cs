@@ -1,6 +1,5 @@
 using System;
 using PMod.Category;
-using PMod.Utils;
 
 namespace PMod
 {

@@ -8,7 +8,6 @@ using PMod.Debug;
 using PMod.Score;
 using PMod.Stats;
 using PMod.Save;
-using PMod.Speedrun;
 using PMod.Splits;
 using PMod.UI;
 using PMod.Vanilla;
