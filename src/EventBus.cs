@@ -46,10 +46,9 @@ namespace PMod
 
             public int CompareTo(Handler<T> other)
             {
-                // Higher priority sorts first, so handlers run in descending priority. Subtracting
-                // can overflow when the priorities are far apart, such as int.MinValue against a
-                // positive value.
-                return other.priority - this.priority; 
+                // Higher priority sorts first, so handlers run in descending priority. CompareTo
+                // rather than a subtraction, which overflows for priorities far apart.
+                return other.priority.CompareTo(this.priority);
             }
         }
 

@@ -4,6 +4,7 @@ using PMod.Save;
 using PMod.UI;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using static PMod.StartsMover;
 
@@ -258,32 +259,32 @@ namespace PMod
         public static string ConvertFramesToString(int frames, TIMER_FORMAT_TAG format)
         {
             int minutes = frames / 1800;    // 60 seconds per minute * 30 frames per second
-            double seconds = (frames % 1800) / (float)30;
+            // Hundredths in whole numbers, so that truncating is of the exact value: 21 frames
+            // are 70 hundredths, where a float gives 0.69999.
+            int hundredths = (frames % 1800) * 10 / 3;
+            double seconds = hundredths / 100d;
 
             string decimals = "";
             if (format == TIMER_FORMAT_TAG.SECONDS)
             {
-                seconds = Math.Floor(seconds);
+                seconds = hundredths / 100;
                 decimals = "";
             }
             else if (format == TIMER_FORMAT_TAG.TENTHS)
             {
-                seconds = Math.Floor(seconds * 10f) / 10d;
+                seconds = hundredths / 10 / 10d;
                 decimals = ".0";
             }
             else
             {
                 decimals = ".00";
-                seconds = Math.Floor(seconds * 100f) / 100f;
             }
 
             /* DYNAMIC FORMATTING STRINGS */
             string secondsFormat = minutes > 0 ? "00" : "0";
-            // The decimal separator in the output follows the current culture, because ToString
-            // gets no format provider.
             string formatting = secondsFormat + decimals;
 
-            var fSeconds = seconds.ToString(formatting);
+            var fSeconds = seconds.ToString(formatting, CultureInfo.InvariantCulture);
 
             string result = minutes > 0 ? minutes + ":" + fSeconds : fSeconds;
             return result;
@@ -324,7 +325,7 @@ namespace PMod
         /// Inverse of ConvertFramesToString for "m:ss.ff" or "ss.ff". Seconds are rounded to the
         /// nearest frame, so "1:01.50" becomes 1800 + round(1.5 * 30) = 1845. Only the first colon
         /// is split, so an "h:mm:ss" string leaves "mm:ss" for Single.Parse, which throws
-        /// FormatException. Parsing uses the current culture's decimal separator.
+        /// FormatException. The decimal separator is always ".", whatever the culture.
         /// </summary>
         public static int ConvertStringToFrames(string str)
         {
@@ -337,7 +338,7 @@ namespace PMod
                 str = str.Substring(colon + 1);
             }
 
-            seconds = (int)Math.Round(Single.Parse(str) * 30f);
+            seconds = (int)Math.Round(Single.Parse(str, CultureInfo.InvariantCulture) * 30f);
 
             int result = (minutes * 1800) + seconds;
             return result;
