@@ -218,11 +218,10 @@ public class StartsMover : MonoBehaviour
 
     public UICommon _uiCommon = new UICommon();
     public EarchRotator _earchRotator = new EarchRotator();
-    public Transform canvas;
 
     public StartsMover()
     {
-        canvas = new GameObject("Canvas").transform;
+        Transform canvas = new GameObject("Canvas").transform;
         _uiCommon._text_title = Child(canvas, "Text_title").gameObject.AddComponent<Text>();
         _uiCommon._go_dialog = Child(canvas, "GO_dialog").gameObject;
         _uiCommon._go_dialog.SetActive(false);
