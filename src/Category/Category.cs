@@ -101,7 +101,7 @@ namespace PMod.Category
 
         public static SCORE_TAG GetCategoryScoreTag(CATEGORY_TAG tag)
         {
-            return categories[tag].scoreTag;
+            return GetCategoryInstance(tag).scoreTag;
         }
     }
 }
