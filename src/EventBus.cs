@@ -107,10 +107,9 @@ namespace PMod
             {
                 if (this.handlers.ContainsKey(eventType))
                 {
-                    // Adding or removing a handler for the same event from inside a handler
-                    // changes the list during enumeration, and the foreach throws. That exception
-                    // is outside the try, so it escapes Emit.
-                    foreach (Handler<T> handler in this.handlers[eventType])
+                    // A copy, so that a handler may add or remove handlers for the same event;
+                    // those changes take effect from the next Emit.
+                    foreach (Handler<T> handler in this.handlers[eventType].ToArray())
                     {
                         // One failing handler is logged and skipped, so the handlers after it
                         // still run and Emit itself does not throw from a handler.

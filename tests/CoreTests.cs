@@ -25,6 +25,24 @@ namespace PMod.Tests
         }
 
         [Fact]
+        public void HandlerAddedDuringEmitRunsFromTheNextEmitAndTheRestStillRun()
+        {
+            Host.Reset();
+            var order = new List<string>();
+            EventBus.Instance.On(STAR_KIND_EVENT.OVERWORLD_PLANET_CHANGE, "adder", 1, kind =>
+            {
+                order.Add("adder");
+                EventBus.Instance.On(STAR_KIND_EVENT.OVERWORLD_PLANET_CHANGE, "added", 2, k => order.Add("added"));
+            });
+            EventBus.Instance.On(STAR_KIND_EVENT.OVERWORLD_PLANET_CHANGE, "last", 0, kind => order.Add("last"));
+            EventBus.Instance.Emit(STAR_KIND_EVENT.OVERWORLD_PLANET_CHANGE, StartsMover.STAR_KIND.MOON);
+            Assert.Equal(new[] { "adder", "last" }, order);
+            order.Clear();
+            EventBus.Instance.Emit(STAR_KIND_EVENT.OVERWORLD_PLANET_CHANGE, StartsMover.STAR_KIND.MOON);
+            Assert.Equal(new[] { "added", "adder", "last" }, order);
+        }
+
+        [Fact]
         public void ThrowingHandlerIsLoggedAndTheNextStillRuns()
         {
             Host.Reset();
