@@ -62,12 +62,11 @@ namespace PMod
 
             public void AddHandler(E eventType, string label, int priority, Action<T> action)
             {
-                List<Handler<T>> handlers;
                 if (!this.handlers.ContainsKey(eventType)) 
                 {
                     this.handlers.Add(eventType, new List<Handler<T>>());
                 }
-                handlers = this.handlers[eventType];
+                List<Handler<T>> handlers = this.handlers[eventType];
                 handlers.Add(new Handler<T>(label, action, priority));
                 // List.Sort is not stable, so handlers with equal priority have no guaranteed
                 // relative order. Adding the same action twice registers it twice.
@@ -81,13 +80,12 @@ namespace PMod
             /// </summary>
             public bool RemoveHandler(E eventType, Action<T> action)
             {
-                List<Handler<T>> handlers;
                 if (!this.handlers.ContainsKey(eventType))
                 {
                     return false;
                 }
 
-                handlers = this.handlers[eventType];
+                List<Handler<T>> handlers = this.handlers[eventType];
                 for (int i = 0; i < handlers.Count; i++)
                 {
                     if (handlers[i].action == action)

@@ -190,8 +190,7 @@ namespace PMod
 					RunID active = gameplay.ActiveRunID();
 					// roots[0] is the "{0}" template from PMOD_005 and roots[1] the fallback from
 					// PMOD_006. The PB text sits between the {#6} and {#0} codes.
-					string format = ilStats.HasPB(active) ? string.Format(roots[0], "{#6}" + ilStats.PBString(active) + "{#0}") : roots[1];
-					return format;
+					return ilStats.HasPB(active) ? string.Format(roots[0], "{#6}" + ilStats.PBString(active) + "{#0}") : roots[1];
 				}) },
             };
             // Registered under this type's name with priority 100 for the overworld start event.
@@ -229,8 +228,7 @@ namespace PMod
         /// </summary>
         public static string GetLocalString(string stringID, int lang)
         {
-            var result = gWork.localKingText.GetLocaliseText(stringID, lang);
-            return result;
+            return gWork.localKingText.GetLocaliseText(stringID, lang);
         }
 
         /// <summary>
@@ -238,8 +236,7 @@ namespace PMod
         /// </summary>
         public static string GetLocalString(string stringID)
         {
-            var result = gWork.localKingText.GetLocaliseText(stringID, (int)gWork.language);
-            return result;
+            return gWork.localKingText.GetLocaliseText(stringID, (int)gWork.language);
         }
 
         /// <summary>
@@ -247,8 +244,7 @@ namespace PMod
         /// </summary>
         public static string ConvertFramesToString(int frames)
         {
-            var result = ConvertFramesToString(frames, TIMER_FORMAT_TAG.HUNDREDTHS);
-            return result;
+            return ConvertFramesToString(frames, TIMER_FORMAT_TAG.HUNDREDTHS);
         }
 
         /// <summary>
@@ -286,8 +282,7 @@ namespace PMod
 
             var fSeconds = seconds.ToString(formatting, CultureInfo.InvariantCulture);
 
-            string result = minutes > 0 ? minutes + ":" + fSeconds : fSeconds;
-            return result;
+            return minutes > 0 ? minutes + ":" + fSeconds : fSeconds;
         }
 
         /// <summary>
@@ -340,8 +335,7 @@ namespace PMod
 
             seconds = (int)Math.Round(Single.Parse(str, CultureInfo.InvariantCulture) * 30f);
 
-            int result = (minutes * 1800) + seconds;
-            return result;
+            return (minutes * 1800) + seconds;
         }
 
         /// <summary>
@@ -371,8 +365,7 @@ namespace PMod
                     break;
             }
 
-            var result = AddColor(color, sign + timeStr);
-            return result;
+            return AddColor(color, sign + timeStr);
         }
 
         /// <summary>
@@ -420,8 +413,7 @@ namespace PMod
         public static string GetLocalCategoryName(RunID runId)
         {
             AbstractCategory cat = CategoryHelper.GetCategoryInstance(runId.category);
-            string result = cat == null ? "???" : cat.GetName(runId);
-            return result;
+            return cat == null ? "???" : cat.GetName(runId);
         }
 
         /// <summary>
@@ -487,8 +479,7 @@ namespace PMod
             if (propUniqueTags == null) LoadPropUniqueTags();
 
             // Null means the prop needs no tag.
-            string ret = propUniqueTags.ContainsKey(u16MonoNameIndex) ? propUniqueTags[u16MonoNameIndex] : null;
-            return ret;
+            return propUniqueTags.ContainsKey(u16MonoNameIndex) ? propUniqueTags[u16MonoNameIndex] : null;
         }
 
         public static string GetLocalPropUniqueName(int u16MonoNameIndex)
@@ -496,8 +487,7 @@ namespace PMod
             string propName = GetLocalPropName(u16MonoNameIndex);
             string propTag = GetLocalPropUniqueTag(u16MonoNameIndex);
             // For example, "<name> [<tag>]".
-            string ret = propTag == null ? propName : $"{propName} [{propTag}]";
-            return ret;
+            return propTag == null ? propName : $"{propName} [{propTag}]";
         }
 
         /// <summary>
@@ -630,8 +620,7 @@ namespace PMod
                 string text;
                 // Any language without its own entry falls back to the entry keyed 1. If that
                 // entry is missing, this throws KeyNotFoundException.
-                string result = translations.TryGetValue(lang, out text) ? text : translations[1];
-                return result;
+                return translations.TryGetValue(lang, out text) ? text : translations[1];
             }
 
             private void AddTranslation(DefineEnum.LANGUAGE lang, string str)

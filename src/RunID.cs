@@ -48,11 +48,10 @@ namespace PMod
         public static RunID FromSplitsLine(string line)
         {
             string[] lineParts = line.Split('\t');
-            RunID runID = 
+            return
                 lineParts.Length == 1 ? 
                     RunID.FromStrings(lineParts[0], CATEGORY_TAG.ANY.ToString()) :
                     RunID.FromStrings(lineParts[0], lineParts[1]);
-            return runID;
         }
 
         public static RunID FromStrings(string missionStr) {
@@ -74,8 +73,7 @@ namespace PMod
         /// </summary>
         public string ToSplitsLine()
         {
-            string runIDLine = string.Format("{0}\t{1}", this.mission.ToString(), this.category.ToString());
-            return runIDLine;
+            return string.Format("{0}\t{1}", this.mission, this.category);
         }
     }
 }

@@ -91,14 +91,15 @@ namespace PMod.Tests
         [Fact]
         public void ScrollableTextTableStopsAtBothEnds()
         {
-            Play.Start();
+            var game = Play.Start();
             var template = UIHelper.Instance.CreateOverworldText();
             var table = new ScrollableTextTable(new Vector3(0f, 0f, 0f), template, 2, 1, 10f, 0f, true);
             table.SetEntryValues(new[] { "a", "b", "c" });
-            Assert.True(table.Scroll(-1));
-            Assert.False(table.Scroll(1));
-            Assert.True(table.Scroll(1));
-            Assert.False(table.Scroll(-1));
+            table.Scroll(-1);
+            Assert.Contains("\n  a\n  b\n", game.Screen());
+            table.Scroll(1);
+            table.Scroll(1);
+            Assert.Contains("\n  b\n  c\n", game.Screen());
         }
     }
 }

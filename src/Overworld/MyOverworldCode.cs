@@ -436,8 +436,7 @@ namespace PMod.Overworld
             var m = saveFile.saveData.modOptions.katamariModel;
             // NONE maps to null so callers can tell "no model chosen" apart from a real model
             // index.
-            var maybeModel = m != KATAMARI_MODEL_TAG.NONE ? (int?) m : null;
-            return maybeModel;
+            return m != KATAMARI_MODEL_TAG.NONE ? (int?) m : null;
         }
 
         /// <summary>
@@ -515,7 +514,6 @@ namespace PMod.Overworld.UI
         public MissionStatsUI()
         {
             Init();
-            string handlerId = GetType().ToString();
         }
 
         void Init()
@@ -748,8 +746,8 @@ namespace PMod.Overworld.UI
             }
             lastScrollTime = t;
 
-            // The result is not read; the table itself stops at its ends.
-            var isCantScrollMore = table.Scroll(up ? -1 : 1);
+            // The table itself stops at its ends.
+            table.Scroll(up ? -1 : 1);
         }
 
         void InitTable()

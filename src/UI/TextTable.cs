@@ -90,18 +90,16 @@ namespace PMod.UI
         }
 
         /// <summary>
-        /// Moves the window by delta entries; true when it could not move.
+        /// Moves the window by delta entries.
         /// </summary>
-        public bool Scroll(int delta)
+        public void Scroll(int delta)
         {
             int positions = Math.Max(0, entries.Length - cells.Count) + 1;
             int to = stopAtEnds ?
                 Math.Min(Math.Max(offset + delta, 0), positions - 1) :
                 (((offset + delta) % positions) + positions) % positions;
-            bool isCantScrollMore = to == offset;
             offset = to;
             base.SetEntryValues(entries.Skip(offset).ToArray());
-            return isCantScrollMore;
         }
     }
 }
