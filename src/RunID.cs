@@ -22,14 +22,14 @@ namespace PMod
 
         public override bool Equals (System.Object other) {
             // A null or a different runtime type (including a subclass) never compares equal.
-            bool otherIsNull = (other == null) || (this.GetType() != other.GetType());
-            if (otherIsNull)
+            bool otherIsNullOrOtherType = (other == null) || (this.GetType() != other.GetType());
+            if (otherIsNullOrOtherType)
             {
                 return false;
             }
             else 
             {
-                RunID otherRunID = ((RunID)other);
+                RunID otherRunID = (RunID)other;
                 return this.mission == otherRunID.mission && this.category == otherRunID.category;
             }
         }
