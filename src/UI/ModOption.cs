@@ -42,11 +42,11 @@ namespace PMod.UI
         }
 
         /// <summary>
-        /// choiceIdx is used as a stringMap key, that is a value, not a position.
+        /// choiceValue is a stringMap key, that is a value, not a position.
         /// </summary>
-        public string GetChoice(int choiceIdx)
+        public string GetChoice(int choiceValue)
         {
-            return ToLocal(stringMap[choiceIdx]);
+            return ToLocal(stringMap[choiceValue]);
         }
 
         /// <summary>
