@@ -618,9 +618,9 @@ namespace PMod
             public string GetLocaliseText(int lang)
             {
                 string text;
-                // Any language without its own entry falls back to the entry keyed 1. If that
-                // entry is missing, this throws KeyNotFoundException.
-                return translations.TryGetValue(lang, out text) ? text : translations[1];
+                // Any language without its own entry falls back to English, which both
+                // constructors add.
+                return translations.TryGetValue(lang, out text) ? text : translations[(int)DefineEnum.LANGUAGE.ENGLISH];
             }
 
             private void AddTranslation(DefineEnum.LANGUAGE lang, string str)
