@@ -22,7 +22,7 @@ namespace PMod
         /// </summary>
         static PModStrings()
         {
-            gWork = SingletonMonoBehaviour<GlobalWork>.Instance;
+            gWork = GlobalWork.Instance;
             // Maps each mission to the game's string ID for its name. Missions absent here show as
             // "???" in GetLocalMissionName. GetKatamariModelNameId also indexes this table.
             levelNameStringIDs = new Dictionary<DefineEnum.GAMEINFO_MIS, string>()
@@ -194,7 +194,7 @@ namespace PMod
 				}) },
             };
             // Registered under this type's name with priority 100 for the overworld start event.
-            SingletonMonoBehaviour<EventBus>.Instance.On(STARTS_MOVER_EVENT.OVERWORLD_START, GetType().ToString(), 100, new Action<StartsMover>(OnOverworldStart));
+            EventBus.Instance.On(STARTS_MOVER_EVENT.OVERWORLD_START, GetType().ToString(), 100, OnOverworldStart);
         }
 
         public void OnOverworldStart(StartsMover startsMover)
@@ -203,8 +203,8 @@ namespace PMod
             // references.
             if (gameplay == null)
             {
-                gameplay = SingletonMonoBehaviour<PModGameplay>.Instance;
-                ilStats = SingletonMonoBehaviour<ILStatsSave>.Instance;
+                gameplay = PModGameplay.Instance;
+                ilStats = ILStatsSave.Instance;
             }
         }
 
@@ -649,7 +649,7 @@ namespace PMod
             {
                 // Roots are looked up in this table, not the game's, in the same language. An
                 // unknown root id throws KeyNotFoundException.
-                return generator(rootIds.Select(id => SingletonMonoBehaviour<PModStrings>.Instance.GetString(id, lang)).ToArray());
+                return generator(rootIds.Select(id => PModStrings.Instance.GetString(id, lang)).ToArray());
             }
         }
 
